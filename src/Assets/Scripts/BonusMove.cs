@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class BonusMove : MonoBehaviour
+{
+	
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	
+	
+	private void bonusEnd ()
+	{
+		 GameObject _textobj = this.gameObject;  
+	        Destroy(_textobj);
+	}
+}
