@@ -41,9 +41,8 @@ namespace GoogleMobileAds.Api
 				AdFailedToLoad?.Invoke (this, new AdFailedToLoadEventArgs { Message = "no ad unit id" });
 		}
 
-		protected void Open (string what)
+		protected void Opened ()
 		{
-			Debug.Log ("[ad] " + what + " " + adUnitId);
 			AdOpened?.Invoke (this, EventArgs.Empty);
 		}
 	}
@@ -76,8 +75,10 @@ namespace GoogleMobileAds.Api
 
 		public void Show ()
 		{
-			if (loaded)
-				Open ("interstitial");
+			if (!loaded)
+				return;
+			Debug.Log ("[ad] interstitial " + adUnitId);
+			Opened ();
 		}
 	}
 }
