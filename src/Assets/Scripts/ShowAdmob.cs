@@ -109,8 +109,8 @@ public class ShowAdmob : MonoBehaviour {
 	/// </summary>
 	public void ShowInter()
 	{
-		RequestInterstitial();
 		this.interstitial.Show();
+		RequestInterstitial();
 	}
 	
 	/// <summary>
