@@ -1,5 +1,5 @@
-// Plays the game through the example's scenes and the player's commands; one test a job (J1-J13 in
-// ../shared/JOBS.md), then the rules the jobs rest on. The engine is shared, so the tests run one at a time.
+// Plays the game through the example's scenes and the player's commands: one test a job of the game,
+// then the rules the jobs rest on. The engine is shared, so the tests run one at a time.
 using System;
 using System.IO;
 using System.Linq;
@@ -59,7 +59,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J1_MenuStartSavesThenRestoresSound ()
+	public void MenuStartSavesThenRestoresSound ()
 	{
 		Open ();
 		Assert.Contains ("music music playing", Play ("wait 0.1"));
@@ -70,7 +70,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J2_MenuSoundToggles ()
+	public void MenuSoundToggles ()
 	{
 		Open ();
 		Assert.Contains ("music music paused", Play ("tap sound"));
@@ -81,7 +81,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J3_MenuButtons ()
+	public void MenuButtons ()
 	{
 		Open ();
 		Assert.Contains ("rate me", Play ("tap rate"));
@@ -95,7 +95,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J4_MenuCloudsAndBubbles ()
+	public void MenuCloudsAndBubbles ()
 	{
 		Open ();
 		Transform bubble = GameObject.Find ("bubble1").transform;
@@ -120,7 +120,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J5_LayoutFollowsTheScreen ()
+	public void LayoutFollowsTheScreen ()
 	{
 		Open ();
 		Play ("wait 0.1");
@@ -137,7 +137,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J6_GameStartsWithAPieceAndANext ()
+	public void GameStartsWithAPieceAndANext ()
 	{
 		Open ();
 		PlayerPrefs.SetInt ("best", 7);
@@ -155,7 +155,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J7_MovesTurnsAndSoftDrop ()
+	public void MovesTurnsAndSoftDrop ()
 	{
 		StartWithBar ();
 		Play ("tap left");
@@ -172,7 +172,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J8_FullRowsClearScoreAndComeDown ()
+	public void FullRowsClearScoreAndComeDown ()
 	{
 		StartWithBar ();
 		for (int j = 1; j <= 10; j++) {
@@ -198,7 +198,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J9_GameOverWhenANewPieceCannotBePlaced ()
+	public void GameOverWhenANewPieceCannotBePlaced ()
 	{
 		StartWithBar ();
 		Block (16, 6);
@@ -215,7 +215,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J10_PauseStopsFallingAndMoves ()
+	public void PauseStopsFallingAndMoves ()
 	{
 		StartWithBar ();
 		string paused = Play ("tap pause_resume");
@@ -234,7 +234,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J11_GameSoundFollowsTheSavedChoice ()
+	public void GameSoundFollowsTheSavedChoice ()
 	{
 		Open ();
 		Play ("tap start");
@@ -247,7 +247,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J12_LeaveTheGameThenPlayAgain ()
+	public void LeaveTheGameThenPlayAgain ()
 	{
 		Open ();
 		Play ("tap start", "hold down", "wait 1", "release", "tap exit");
@@ -263,7 +263,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J13_AdsBannerAndInterstitials ()
+	public void AdsBannerAndInterstitials ()
 	{
 		Open ();
 		string start = Play ("wait 0.1");
