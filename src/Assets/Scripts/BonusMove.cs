@@ -12,7 +12,6 @@ public class BonusMove : MonoBehaviour
 	
 	private void bonusEnd ()
 	{
-		 GameObject _textobj = this.gameObject;  
-	        Destroy(_textobj);
+		Destroy (gameObject);
 	}
 }

@@ -395,8 +395,7 @@ public class Manager : MonoBehaviour
 			Debug.Log (g.name); 
 			Destroy (g); 
 		}
-		GameObject outO = gameOver.gameObject;
-		GameObject _gameover = Instantiate (outO, new Vector3 (0, 15, 0), Quaternion.identity) as GameObject;
+		GameObject _gameover = Instantiate (gameOver, new Vector3 (0, 15, 0), Quaternion.identity) as GameObject;
 		iTween.MoveTo (_gameover, iTween.Hash ("position", Vector3.zero, "time", 2, "delay", 0));
 		isEndGame = true;
 		if (PlayerPrefs.GetString ("soundEnabled").CompareTo("true")==0) {
