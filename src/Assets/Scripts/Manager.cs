@@ -517,28 +517,28 @@ public class Manager : MonoBehaviour
 		curObjectId = GetNextObjectId (curObjectId);
 		int[] curValue = GetTetrisValue (curObjectId);
 
-		int maxIM = curJ;
-		int minJM = curI;
+		int maxJM = curJ;
+		int minIM = curI;
 
 		for (int i = 0; i < 4; i++) {
 			int index = curValue [i];
 			int x = curI - index / 4;
 			int y = curJ + index % 4;
 			
-			if(maxIM < y){
-				maxIM = y;
+			if(maxJM < y){
+				maxJM = y;
 			}
 			
-			if(minJM > x){
-				minJM = x;
+			if(minIM > x){
+				minIM = x;
 			}
 		}
 		
-		if(maxIM>= 11){
-			curJ = curJ + 12 - maxIM - 2;
+		if(maxJM>= 11){
+			curJ = curJ + 12 - maxJM - 2;
 		}
-		if(minJM <= 0){
-			curI = curI - minJM + 1;
+		if(minIM <= 0){
+			curI = curI - minIM + 1;
 		}
 
 		
