@@ -300,7 +300,7 @@ public class GameTests
 	{
 		StartWithBar ();
 		PlayerPrefs.SetInt ("best", 100);
-		Set ("numAn", 4);
+		Set ("clearedRows", 4);
 		for (int j = 1; j <= 10; j++) {
 			if (j != 6)
 				Block (1, j);

@@ -44,7 +44,7 @@ public class Manager : MonoBehaviour
 	private GameObject[] nextTetris = new GameObject[4];
 	private GameObject groupBricks;
 	private GameObject _text;
-	private int numAn;
+	private int clearedRows;
 	
 	private Manager ()
 	{
@@ -378,7 +378,7 @@ public class Manager : MonoBehaviour
 			if (PlayerPrefs.GetString ("soundEnabled").CompareTo("true")==0) {
 				AudioSource.PlayClipAtPoint (lockClip, transform.position);
 			}
-			getKQ ();
+			clearFullRows ();
 			isEndDown = true;
 			if (!isEndGame) {
 				StartNewItem ();
@@ -404,32 +404,32 @@ public class Manager : MonoBehaviour
 		ShowAdmob.Instance.ShowInterstitial2();
 	}
 	
-	private void getKQ ()
+	private void clearFullRows ()
 	{
 		int i = 1;
 		int num = 0;
 		Vector3 pos_lb = Vector3.zero;
 		while (i <= Manager.initI) {
-			bool isLoad = true;
+			bool isFull = true;
 			for (int j = 1; j <= 10; j++) {
 				if (gridObjects [i, j] == null) {
-					isLoad = false;
+					isFull = false;
 					break;
 				}
 			}
 			
-			if (!isLoad) {
+			if (!isFull) {
 				i++;
 			} else {
 				
 				num++;
-				numAn++;
+				clearedRows++;
 				for (int j = 1; j <= 10; j++) {
-					GameObject _GameObject = gridObjects [i, j];
+					GameObject square = gridObjects [i, j];
 					if (j == 5) {
-						pos_lb = _GameObject.transform.position;
+						pos_lb = square.transform.position;
 					}
-					PoolManager.Pools ["squarePool"].Despawn (_GameObject.transform);
+					PoolManager.Pools ["squarePool"].Despawn (square.transform);
 					gridObjects [i, j] = null;
 				}
 				for (int k = i; k <= 19; k++) {
@@ -464,7 +464,7 @@ public class Manager : MonoBehaviour
 	{
 		
 		for (int i = 0; i < levelValues.Length - 1; i++) {
-			if (numAn >= levelValues [i] && numAn < levelValues [i + 1]) {
+			if (clearedRows >= levelValues [i] && clearedRows < levelValues [i + 1]) {
 				level = i + 1;
 				break;
 			}
