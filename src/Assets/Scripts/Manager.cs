@@ -75,11 +75,11 @@ public class Manager : MonoBehaviour
 		curJ = Manager.initJ;
 		groupBricks.transform.localScale = Vector3.one;
 		if (nextObjectId == -1) {
-			curObjectId = Random.Range (1, Manager.initI);
-			nextObjectId = Random.Range (1, Manager.initI);
+			curObjectId = Random.Range (1, 20);
+			nextObjectId = Random.Range (1, 20);
 		} else {
 			curObjectId = nextObjectId;
-			nextObjectId = Random.Range (1, Manager.initI);
+			nextObjectId = Random.Range (1, 20);
 		}
 		
 		int[] nextValue = GetTetrisValue (nextObjectId);
@@ -325,15 +325,15 @@ public class Manager : MonoBehaviour
 
 	private void initValue ()
 	{
-		GameObject outO = new GameObject();
+		GameObject wall = new GameObject();
 		for (int j = 0; j < 12; j++) {
-			gridObjects [0, j] = outO;
-			gridObjects [21, j] = outO;
+			gridObjects [0, j] = wall;
+			gridObjects [21, j] = wall;
 		}
 		
 		for (int i = 0; i < 22; i++) {
-			gridObjects [i, 0] = outO;
-			gridObjects [i, nextI] = outO;
+			gridObjects [i, 0] = wall;
+			gridObjects [i, 11] = wall;
 		}
 	}
 	
